@@ -1,0 +1,86 @@
+using GuiltyGate.Tasks;
+using SybeVo;
+using SybeVo.Audio;
+using SybeVo.Event;
+using SybeVo.StateManagement;
+using UnityEngine;
+
+namespace GuiltyGate.States
+{
+    /// <summary>
+    /// Title screen state. It plays the title music, registers the update and title task states,
+    /// and shows the title first.
+    /// </summary>
+    public class TitleState : State
+    {
+        public long STATE_UPDATE;
+        public long STATE_TITLE;
+
+        public TitleState(StateManager stateManager)
+            : base(stateManager)
+        {
+
+        }
+
+        public override void Init()
+        {
+            InitSfx();
+            InitState();
+            InitListener();
+            InitTask();
+
+            // The update task is registered but not entered here. Only a state change to
+            // STATE_UPDATE brings it up.
+            TaskManager.ChangeState(STATE_TITLE);
+        }
+
+        private void InitSfx()
+        {
+            Services.Get<AudioManager>().PlayBGM("Audio/BGM/Title_BGM", 1.0f);
+        }
+
+        private void InitState()
+        {
+            STATE_UPDATE = TaskManager.CreateTask();
+            STATE_TITLE = TaskManager.CreateTask();
+        }
+
+        private void InitListener()
+        {
+            ListenForEvent("EVENT_TRIGGER_TITLE", OnTriggerTitle);
+            ListenForEvent("EVENT_TITLE_START_CLICKED", OnTitleStartClicked);
+        }
+
+        private void InitTask()
+        {
+            TaskManager.AddTask(new VersionUpdateTask(), STATE_UPDATE);
+            TaskManager.AddTask(new TitleTask(), STATE_TITLE);
+        }
+
+        public override void Destroy()
+        {
+            base.Destroy();
+        }
+
+        public override void Update(float deltaTime)
+        {
+            base.Update(deltaTime);
+        }
+
+        private EventResult OnTriggerTitle(string eventName, object eventData)
+        {
+            TaskManager.ChangeState(STATE_TITLE);
+            return null;
+        }
+
+        /// <summary>
+        /// Replaces this state with a new MainGameState, whose constructor removes the canvas logo
+        /// image.
+        /// </summary>
+        private EventResult OnTitleStartClicked(string eventName, object eventData)
+        {
+            StateManager.ChangeState(new MainGameState(StateManager));
+            return null;
+        }
+    }
+}
