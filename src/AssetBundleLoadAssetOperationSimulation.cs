@@ -12,6 +12,11 @@ public class AssetBundleLoadAssetOperationSimulation : AssetBundleLoadAssetOpera
 		m_SimulatedObject = simulatedObject;
 	}
 
+	public override T GetAsset<T>()
+	{
+		return m_SimulatedObject as T;
+	}
+
 	public override bool Update()
 	{
 		return false;

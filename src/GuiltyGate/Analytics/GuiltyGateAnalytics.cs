@@ -1,6 +1,5 @@
 using GameAnalyticsSDK;
 using System;
-using SybeVo.Extensions;
 
 namespace GuiltyGate.Analytics
 {

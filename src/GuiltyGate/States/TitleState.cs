@@ -55,6 +55,11 @@ namespace GuiltyGate.States
         {
             TaskManager.AddTask(new VersionUpdateTask(), STATE_UPDATE);
             TaskManager.AddTask(new TitleTask(), STATE_TITLE);
+            if (Debug.isDebugBuild)
+            {
+                TaskManager.AddTask(new DebugTask(), STATE_TITLE);
+                TaskManager.AddTask(new FpsTask(), STATE_TITLE);
+            }
         }
 
         public override void Destroy()

@@ -4,7 +4,6 @@ using SybeVo.StateManagement;
 using SybeVo.Event;
 using SybeVo.Resource;
 using SybeVo.Utils;
-using SybeVo.Coroutine;
 using SybeVo.Input;
 using GuiltyGate.UI;
 

@@ -140,6 +140,7 @@ namespace GuiltyGate.UI
                 // from 1. Book_1 matches index 0.
                 m_books[x].SetActive(!_levelData.ContainBook(x));
             }
+            m_alreadyBuyBook = _levelData.Data.books.Count > 0;
         }
         // <-以上為角色的書
 
@@ -238,8 +239,6 @@ namespace GuiltyGate.UI
         {
             if (!CodeClear)
             {
-                // m_alreadyBuyBook is never set anywhere in this class, so within this screen
-                // Phrodite always gives the first hint.
                 if (!m_alreadyBuyBook)
                 {
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_PHRODITE_HINT);
@@ -292,10 +291,9 @@ namespace GuiltyGate.UI
             else
             {
                 GameData m_gameData = Services.Get<ClientData>().Game;
-                // Unlike the other companions, Gram never calls SetCurrentLevelOption. Clicking
-                // Gram plays the choose dialog but does not record a choice.
                 if (!m_gameData.Data.CurrentLevelOption)
                 {
+                    m_gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_GRAM_CHOOSE);
                 }
                 else

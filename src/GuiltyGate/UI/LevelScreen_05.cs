@@ -4,7 +4,6 @@ using SybeVo;
 using SybeVo.Utils;
 using SybeVo.Event;
 using SybeVo.UI;
-using SybeVo.Settings;
 using GuiltyGate.UI;
 using GuiltyGate.Data;
 namespace GuiltyGate.UI
@@ -46,6 +45,7 @@ namespace GuiltyGate.UI
             CodeBlock = !m_gameData.Data.ShowDialogs.Contains("53");
 
             SetCodeClearCallback(UpdateCodeClear);
+            SetCodeBlockCallback(CodeBlockCallback);
             SetUpdateScreenCallback(UpdatePaintingState);
 
             // SetupDoor must run first because it fills m_doors, which UpdateCodeClear reads; a

@@ -3,7 +3,6 @@ using SybeVo;
 using SybeVo.Utils;
 using SybeVo.Event;
 using SybeVo.UI;
-using SybeVo.Settings;
 using GuiltyGate.UI;
 using GuiltyGate.Data;
 namespace GuiltyGate.UI

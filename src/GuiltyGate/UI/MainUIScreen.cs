@@ -4,7 +4,6 @@ using SybeVo;
 using SybeVo.Audio;
 using SybeVo.Event;
 using SybeVo.UI;
-using SybeVo.UI.IOS;
 using SybeVo.Utils;
 using UnityEngine;
 

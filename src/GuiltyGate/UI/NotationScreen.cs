@@ -4,7 +4,6 @@ using SybeVo;
 using SybeVo.Event;
 using SybeVo.Resource;
 using SybeVo.UI;
-using SybeVo.UI.IOS;
 using SybeVo.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GuiltyGate.Analytics;
 using GuiltyGate.Data;
 using SybeVo;
-using SybeVo.Analytics;
 using SybeVo.Audio;
 using SybeVo.Event;
 using SybeVo.Resource;

@@ -1,10 +1,8 @@
 using SybeVo;
-using SybeVo.Serialize;
 using SybeVo.UI;
 using SybeVo.Audio;
 using SybeVo.Event;
 using SybeVo.Resource;
-using SybeVo.Scene;
 using SybeVo.Utils;
 using UnityEngine;
 using UnityEngine.UI;

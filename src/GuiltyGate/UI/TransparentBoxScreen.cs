@@ -1,11 +1,9 @@
 using System;
 using SybeVo;
-using SybeVo.Serialize;
 using SybeVo.UI;
 using SybeVo.Audio;
 using SybeVo.Event;
 using SybeVo.Resource;
-using SybeVo.Scene;
 using SybeVo.Utils;
 using UnityEngine;
 using UnityEngine.UI;

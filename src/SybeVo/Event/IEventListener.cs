@@ -1,0 +1,7 @@
+namespace SybeVo.Event
+{
+    public interface IEventListener
+    {
+        EventResult OnEvent(string eventName, object eventData);
+    }
+}

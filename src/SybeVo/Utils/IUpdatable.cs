@@ -1,0 +1,7 @@
+namespace SybeVo.Utils
+{
+    public interface IUpdatable
+    {
+        void Update(float deltaTime);
+    }
+}
