@@ -53,6 +53,10 @@ namespace SybeVo.Resource
             if (m_assets.TryGetValue(path, out held) && --held.Count <= 0)
             {
                 m_assets.Remove(path);
+                if (!(held.Asset is GameObject))
+                {
+                    Resources.UnloadAsset(held.Asset);
+                }
             }
         }
 

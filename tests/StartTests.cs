@@ -1,0 +1,82 @@
+using System.IO;
+using GuiltyGate.Data;
+using SybeVo;
+using SybeVo.Preload;
+using SybeVo.Resource;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The title, a new game's loading, the save kept across starts, and the touch effect.
+/// </summary>
+public class StartTests
+{
+    [Fact]
+    public void TitleShowsWithMusicDebugLoaderAndFrameRate()
+    {
+        Play.Start();
+
+        Assert.True(Play.Printed("[audio] play Title_BGM (loop)"));
+        foreach (string name in new[] { "Logo", "Character", "StartButton", "Level_000", "Level_06W" })
+        {
+            Assert.True(Play.Shows(name), name);
+        }
+        Player.Wait(4);
+        Assert.Equal(1, Player.Find("StartButton").GetComponent<Image>().color.a, 2);
+        Assert.Contains("FPS", SybeVo.Utils.GameObjectUtils.GetChildComponent<Text>(Player.Find("FpsScreen"), "Text").text);
+
+        Play.Click("Level_004");
+        Assert.Equal("4", Play.Game.Data.LastChapter);
+    }
+
+    [Fact]
+    public void NewGameLoadsAtLeastTwoSecondsThenPlaysTheFirstDialog()
+    {
+        Play.Start();
+        Play.Click("StartButton");
+
+        Assert.False(Play.Shows("TitleScreen"));
+        Assert.Null(GameObject.Find("Canvas/Image"));
+        Assert.True(Play.Printed("[audio] stop Title_BGM"));
+        Player.Wait(1.8f);
+        Assert.True(Play.Shows("LoadingScreen"));
+        Assert.True(Services.Get<PreloadManager>().isReady);
+
+        Player.Wait(0.5f);
+        Assert.False(Play.Shows("LoadingScreen"));
+        Assert.True(Play.Shows("DialogScreen"));
+        Assert.Contains("Background Maps/0/W", Player.Show());
+        Assert.True(Play.Printed("[analytics] Dialog:0:1"));
+    }
+
+    [Fact]
+    public void SaveIsKeptAndANewStartResumesIt()
+    {
+        Play.Chapter("002");
+        Play.EndDialog();
+        string last = Play.Game.Data.LastDialog;
+
+        Play.Start(keepSave: true);
+        Assert.Equal("2", Play.Game.Data.LastChapter);
+        Assert.Contains("1", Play.Game.Data.ShowDialogs);
+        Play.Click("StartButton");
+        Player.Wait(3);
+        Assert.True(Play.Shows("LevelScreen_02"));
+        Assert.Equal(last, Play.Game.Data.LastDialog);
+        Assert.False(Play.Printed("Dialog:2:1"));
+    }
+
+    [Fact]
+    public void EveryPressPlaysATouchEffectThatReturnsToItsPool()
+    {
+        Play.Start();
+        Player.Click("Logo");
+        GameObject effect = Player.Find("TouchEffect(Clone)");
+        Assert.NotNull(effect);
+        Assert.Equal("Canvas", effect.transform.parent.name);
+
+        Player.Wait(1);
+        Assert.Null(Player.Find("TouchEffect(Clone)"));
+    }
+}
