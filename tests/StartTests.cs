@@ -68,6 +68,24 @@ public class StartTests
     }
 
     [Fact]
+    public void TheStartPlaysANewGameThroughEveryRoomToTheEnd()
+    {
+        Player.Reset();
+        File.Delete(Play.PrefsFile);
+        System.Console.SetIn(new StringReader(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "whole-game.txt"))));
+        Assert.Equal(0, Program.Main(new[] { "--prefs", Play.PrefsFile }));
+
+        foreach (string chapter in new[] { "1", "2", "3", "4", "5", "6N", "6W" })
+        {
+            Assert.True(Play.Printed("[analytics] Level:" + chapter + ":Start"), chapter);
+        }
+        Assert.True(Play.Printed("[analytics] Dialog:5:218"));
+        Assert.False(Play.Printed("[exception]"));
+        Assert.True(Play.Shows("TitleScreen"));
+        Assert.False(PlayerPrefs.HasKey("ted"));
+    }
+
+    [Fact]
     public void EveryPressPlaysATouchEffectThatReturnsToItsPool()
     {
         Play.Start();

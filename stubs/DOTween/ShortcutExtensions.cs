@@ -42,15 +42,7 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float start = target.localScale.y;
-                return p =>
-                {
-                    var v = target.localScale;
-                    target.localScale = new Vector3(v.x, Lerp(start, endValue, p), v.z);
-                };
-            });
+            return TweenAxis(target, duration, () => target.localScale, v => target.localScale = v, 1, endValue);
         }
 
         /// <summary>
@@ -85,28 +77,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float start = target.localPosition.x;
-                return p =>
-                {
-                    var v = target.localPosition;
-                    target.localPosition = new Vector3(Lerp(start, endValue, p), v.y, v.z);
-                };
-            });
+            return TweenAxis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float start = target.localPosition.y;
-                return p =>
-                {
-                    var v = target.localPosition;
-                    target.localPosition = new Vector3(v.x, Lerp(start, endValue, p), v.z);
-                };
-            });
+            return TweenAxis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
         }
 
         /// <summary>
@@ -126,6 +102,22 @@ namespace DG.Tweening
                         s.y + amount * (float)Math.Sin(2 * phase), s.z);
                 };
             }).SetEase(Ease.Linear);
+        }
+
+        /// <summary>Moves one axis (0 is x, 1 is y) of a vector from its start to endValue.</summary>
+        private static Tweener TweenAxis(Transform target, float duration, Func<Vector3> get, Action<Vector3> set,
+            int axis, float endValue)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float start = axis == 0 ? get().x : get().y;
+                return p =>
+                {
+                    var v = get();
+                    float value = Lerp(start, endValue, p);
+                    set(axis == 0 ? new Vector3(value, v.y, v.z) : new Vector3(v.x, value, v.z));
+                };
+            });
         }
 
         private static float Lerp(float a, float b, float p)
