@@ -59,7 +59,7 @@ public class ResourceTests
         paths.AddRange(Table<ItemUIData>("Database/ItemUI").Select(i => i.Image).Where(p => !string.IsNullOrEmpty(p)));
 
         Assert.True(paths.Count > 100);
-        Assert.Empty(paths.Distinct().Where(p => Resources.Load<Object>(p) == null));
+        Assert.DoesNotContain(paths.Distinct(), p => Resources.Load<Object>(p) == null);
     }
 
     [Fact]
