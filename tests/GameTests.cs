@@ -136,6 +136,18 @@ public class GameTests
     }
 
     [Fact]
+    public void AFlashEndsInItsDialogOnlyWhenItIsOver()
+    {
+        Play.Chapter("000");
+        Play.EndDialog();
+        SybeVo.Services.Get<SybeVo.Event.EventManager>().SendEvent("EVENT_TRIGGER_FLASH", "45");
+        Player.Wait(2.0f);
+        Assert.False(Play.Printed("Dialog:0:45"));
+        Player.Wait(0.2f);
+        Assert.True(Play.Printed("Dialog:0:45"));
+    }
+
+    [Fact]
     public void CodePadRefusesWrongAndOpensOnRight()
     {
         Play.Chapter("002");
@@ -143,7 +155,11 @@ public class GameTests
         Assert.True(Play.Printed("CodeError"));
         Assert.True(Play.Shows("CodeScreen"));
         Assert.False(Play.Game.Data.CurrentLevelClear);
-        Run("Button_Delete; 2; 4; 6; 8; Button_OK; wait 1");
+        Run("BackButton; wait 0.1");
+        Assert.True(Play.Shows("CodeScreen"));
+        Player.Wait(0.3f);
+        Assert.False(Play.Shows("CodeScreen"));
+        Run("Code_N; wait 1; 2; 4; 6; 8; Button_OK; wait 1");
         Assert.True(Play.Game.Data.CurrentLevelClear);
         Assert.True(Play.Printed("Level:2:End") && Play.Printed("Level:2:Time"));
         Run("OKButton; NextButton*2; wait 1");
