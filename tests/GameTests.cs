@@ -1,4 +1,6 @@
 using System.Linq;
+using GuiltyGate.Data;
+using SybeVo;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -81,9 +83,16 @@ public class GameTests
         Run("NextButton; wait 0.5");
         Assert.Equal("Phrodite", Text("Title"));
         Assert.Contains("2", Play.Game.Data.ShowDialogs);
+        Run("NextButton*2; wait 0.5");
         Play.Start(true);
         Assert.Contains("1", Play.Game.Data.ShowDialogs);
-        Assert.Contains("2", Play.Game.Data.ShowDialogs);
+        Assert.Contains("3", Play.Game.Data.ShowDialogs);
+
+        // The chain's last line, not a shown one, is resumed.
+        Run("StartButton; wait 4; NextButton");
+        Assert.Equal("Prologue: Phrodite asks me to look around.", Text("Description"));
+        Run("NextButton; wait 1");
+        Assert.False(Play.Shows("DialogScreen"));
     }
 
     [Fact]
@@ -101,11 +110,18 @@ public class GameTests
         Play.Chapter("06N");
         Run(Play6N + "; Phrodite; wait 1; NextButton*2; wait 1; OptionBase(Clone); wait 1");
         Assert.True(Play.Printed("Option:6N:1") && Play.Printed("Dialog:6N:113"));
+        Services.Get<ClientData>().Level_05.Data.hasKey = true;
         Run("NextButton*2; wait 1; DoorOpen; wait 1; NextButton*4; wait 1; OptionBase(Clone); wait 5; NextButton");
         Assert.Equal("5", Play.Game.Data.LastChapter);
         Assert.Contains("217", Play.Game.Data.ShowDialogs);
         Assert.DoesNotContain("218", Play.Game.Data.ShowDialogs);
         Assert.Equal("Room 5, after coming back: the other door is still open.", Text("Description"));
+
+        // Room 5's painting opens again after coming back, with the key taken before.
+        Run("NextButton; wait 1; swipe left; wait 2; Painting_Lock; wait 1");
+        Assert.True(Play.Shows("LockPaintingScreen"));
+        Run("ExitButton; wait 2");
+        Assert.True(Play.Shows("Painting_Lock") && Play.Shows("MainUIScreen"));
     }
 
     [Fact]
@@ -246,6 +262,11 @@ public class GameTests
         Run("NextButton*4; wait 3");
         Assert.True(Play.Shows("TitleScreen") && Play.Shows("StartButton"));
         Assert.False(Play.Shows("BackgroundScreen"));
+
+        // The end means a new game.
+        Run("StartButton; wait 4");
+        Assert.Equal("0", Play.Game.Data.LastChapter);
+        Assert.Equal("Prologue opening. Swipe left or right to look around.", Text("SystemDescription"));
     }
 
     private const string Play4 = "NextButton*6; wait 2; swipe right; wait 2; IC Card; wait 1; NextButton*2; wait 1;"

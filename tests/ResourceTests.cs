@@ -8,8 +8,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Every view, texture, clip and table that the code or the data names can be loaded, and the
-/// tables' keys lead to rows that exist.
+/// Every view, texture, clip and table that the code or the data names can be loaded, the
+/// tables' keys lead to rows that exist, and a play-once chain ends on a play-once row.
 /// </summary>
 public class ResourceTests
 {
@@ -82,6 +82,10 @@ public class ResourceTests
                 Assert.False(string.IsNullOrEmpty(d.Description), chapter.Key + ":" + d.Key);
                 missing.AddRange(new[] { d.NextDialog, d.SaveAfterDialog, d.TriggerFlash }.Where(k => k != null && !keys.Contains(k)).Select(k => chapter.Key + " dialog " + k));
                 missing.AddRange(d.TriggerOption.Where(o => !options.Any(x => x.Key == o)).Select(o => chapter.Key + " option " + o));
+                if (d.TriggerOnce && d.Key != "1" && dialogs.Any(n => n.Key == d.NextDialog && !n.TriggerOnce))
+                {
+                    missing.Add(chapter.Key + " play-once chain ends on a replayed row " + d.NextDialog);
+                }
                 if (d.TriggerItem != null && !items.Contains(d.TriggerItem))
                 {
                     missing.Add("item " + d.TriggerItem);

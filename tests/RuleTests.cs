@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using GameAnalyticsSDK;
 using GuiltyGate.Data;
-using GuiltyGate.Tasks;
 using SybeVo;
 using SybeVo.Event;
 using SybeVo.Preload;
@@ -14,7 +12,7 @@ using Xunit;
 
 /// <summary>
 /// The rules the jobs rest on: task states, events, reference counts, preload, the save, the
-/// version check, the asset-bundle operations and the analytics studio lists.
+/// asset-bundle operations and the analytics studio lists.
 /// </summary>
 public class RuleTests
 {
@@ -145,38 +143,6 @@ public class RuleTests
         Assert.Same(room3, client.Level_03.Data);
         client.Save();
         Assert.Contains("LevelData_03", PlayerPrefs.GetString("ted"));
-    }
-
-    [Fact]
-    public void AnUpdateScreenShowsOnlyForANewerServerVersion()
-    {
-        Play.Start();
-        MethodInfo callback = typeof(VersionUpdateTask).GetMethod("LoadCallback", BindingFlags.NonPublic | BindingFlags.Instance);
-        string local = Services.Get<ResourceManager>().CheckOut<TextAsset>("GuiltyGateVersion", false).text;
-        Version version = SybeVo.Json.JsonConverter.Deserialize<Version>(local);
-
-        string[] newer = { Text(version.major + 1, 0, 0), Text(version.major, version.minor + 1, 0), Text(version.major, version.minor, version.revision + 1) };
-        foreach (string server in newer)
-        {
-            var task = new VersionUpdateTask();
-            callback.Invoke(task, new object[] { server });
-            Assert.True(Play.Shows("VersionUpdateScreen"), server);
-            task.Destroy();
-        }
-
-        string[] notNewer = { local, Text(version.major - 1, version.minor + 9, 9) };
-        foreach (string server in notNewer)
-        {
-            var task = new VersionUpdateTask();
-            callback.Invoke(task, new object[] { server });
-            Player.Wait(0.1f);
-            Assert.False(Play.Shows("VersionUpdateScreen"), server);
-        }
-    }
-
-    private static string Text(int major, int minor, int revision)
-    {
-        return "{\"major\":" + major + ",\"minor\":" + minor + ",\"revision\":" + revision + "}";
     }
 
     [Fact]

@@ -1,4 +1,8 @@
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using GuiltyGate.Data;
 using SybeVo;
 using SybeVo.Preload;
@@ -28,6 +32,58 @@ public class StartTests
 
         Play.Click("Level_004");
         Assert.Equal("4", Play.Game.Data.LastChapter);
+    }
+
+    [Fact]
+    public void TheVersionCheckAsksTheServerAndOffersTheUpdateOnlyForANewerVersion()
+    {
+        var port = new TcpListener(IPAddress.Loopback, 0);
+        port.Start();
+        string server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+        port.Stop();
+        var listener = new HttpListener();
+        listener.Prefixes.Add(server);
+        listener.Start();
+        string served = null, asked = null;
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (true)
+            {
+                HttpListenerContext context = listener.GetContext();
+                asked = context.Request.Url.PathAndQuery;
+                context.Response.Close(Encoding.UTF8.GetBytes(served), false);
+            }
+        });
+
+        string local = File.ReadAllText(Path.Combine(Player.ResourceFolder, "GuiltyGateVersion.json"));
+        Version version = SybeVo.Json.JsonConverter.Deserialize<Version>(local);
+        string[] newer = { Text(version.major + 1, 0, 0), Text(version.major, version.minor + 1, 0), Text(version.major, version.minor, version.revision + 1) };
+        string[] notNewer = { local, Text(version.major - 1, version.minor + 9, 9) };
+        try
+        {
+            foreach (string text in newer.Concat(notNewer))
+            {
+                served = text;
+                Player.Reset();
+                File.Delete(Play.PrefsFile);
+                System.Console.SetIn(new StringReader("wait 1\nclick UpdateButton\n"));
+                Program.Main(new[] { "--prefs", Play.PrefsFile, "--server", server });
+
+                Assert.StartsWith("/uc?", asked);
+                Assert.Equal(newer.Contains(text), Play.Shows("VersionUpdateScreen"));
+                Assert.Equal(newer.Contains(text), Play.Printed("[url] https://play.google.com/store/apps/"));
+                Assert.Equal(!newer.Contains(text), Play.Shows("TitleScreen"));
+            }
+        }
+        finally
+        {
+            listener.Stop();
+        }
+    }
+
+    private static string Text(int major, int minor, int revision)
+    {
+        return "{\"major\":" + major + ",\"minor\":" + minor + ",\"revision\":" + revision + "}";
     }
 
     [Fact]
@@ -80,6 +136,8 @@ public class StartTests
             Assert.True(Play.Printed("[analytics] Level:" + chapter + ":Start"), chapter);
         }
         Assert.True(Play.Printed("[analytics] Dialog:5:218"));
+        Assert.Equal(1, Player.Output.Count(l => l == "[audio] play Level_000_BGM_2 (loop)"));
+        Assert.Equal(1, Player.Output.Count(l => l == "[audio] play Level_06W_BGM_2 (loop)"));
         Assert.False(Play.Printed("[exception]"));
         Assert.True(Play.Shows("TitleScreen"));
         Assert.False(PlayerPrefs.HasKey("ted"));

@@ -4,7 +4,8 @@
 // Names may hold spaces: drag splits on two or more spaces or a tab when the line has them, else
 // on the single space; slide takes its value from the last word.
 // Options: --prefs FILE (default player.prefs.json here), --resources DIR (default Resources
-// beside the build).
+// beside the build), --server URL (a server on this machine that the game's web requests go to;
+// without it the player is offline).
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -26,9 +27,13 @@ public static class Program
             {
                 Player.ResourceFolder = args[i + 1];
             }
+            else if (args[i] == "--server")
+            {
+                Player.Server = args[i + 1];
+            }
             else
             {
-                Console.Error.WriteLine("usage: Player [--prefs FILE] [--resources DIR]");
+                Console.Error.WriteLine("usage: Player [--prefs FILE] [--resources DIR] [--server URL]");
                 return 2;
             }
         }

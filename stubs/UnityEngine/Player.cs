@@ -48,6 +48,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The server on this machine that WWW asks in place of the requested host (none when
+        /// null: the player is offline).
+        /// </summary>
+        public static string Server { get; set; }
+
         public static void Print(string tag, string text)
         {
             string line = "[" + tag + "] " + text;
@@ -343,7 +349,7 @@ namespace UnityEngine
 
         /// <summary>
         /// For tests: empties the scene, coroutines, loaded resources, PlayerPrefs in memory, the
-        /// output, input and time; PrefsFile goes back to none.
+        /// output, input and time; PrefsFile and Server go back to none.
         /// </summary>
         public static void Reset()
         {
@@ -351,6 +357,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Resources.Clear();
             s_prefsFile = null;
+            Server = null;
             PlayerPrefs.s_values.Clear();
             s_output.Clear();
             Input.Reset();

@@ -278,39 +278,36 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A GET on a background task. This player has no network beyond the machine itself, so only
-    /// a loopback address is asked; any other fails with an error and empty text.
+    /// A GET, finished before the frame that made it ends. This player has no network beyond the
+    /// machine itself: the request goes to Player.Server with the requested path and query, and
+    /// only a loopback address is asked; any other fails, printed, with empty text.
     /// </summary>
     public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
-        private readonly System.Threading.Tasks.Task m_task;
         private string m_text = "";
-        private string m_error;
 
         public WWW(string url)
         {
-            m_task = System.Threading.Tasks.Task.Run(() =>
+            try
             {
-                try
+                var uri = new Uri(url);
+                if (Player.Server != null)
                 {
-                    var uri = new Uri(url);
-                    if (!uri.IsLoopback)
-                    {
-                        throw new HttpRequestException("no network to " + uri.Host);
-                    }
-                    m_text = s_client.GetStringAsync(uri).Result;
+                    uri = new Uri(new Uri(Player.Server), uri.PathAndQuery);
                 }
-                catch (Exception e)
+                if (!uri.IsLoopback)
                 {
-                    m_error = e.GetBaseException().Message;
+                    throw new HttpRequestException("no network to " + uri.Host);
                 }
-            });
+                m_text = s_client.GetStringAsync(uri).Result;
+            }
+            catch (Exception e)
+            {
+                Player.Print("www", url + ": " + e.GetBaseException().Message);
+            }
         }
 
-        public bool isDone { get { return m_task.IsCompleted; } }
-        public string text { get { return isDone ? m_text : ""; } }
-        public string error { get { return isDone ? m_error : null; } }
-        public override bool keepWaiting { get { return !isDone; } }
+        public string text { get { return m_text; } }
     }
 }

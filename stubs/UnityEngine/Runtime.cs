@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.NetworkInformation;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
@@ -31,20 +30,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Reachable when some interface other than loopback is up.</summary>
+        /// <summary>Reachable when the player has a server (Player.Server); else offline.</summary>
         public static NetworkReachability internetReachability
         {
-            get
-            {
-                foreach (var nic in NetworkInterface.GetAllNetworkInterfaces())
-                {
-                    if (nic.OperationalStatus == OperationalStatus.Up && nic.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                    {
-                        return NetworkReachability.ReachableViaLocalAreaNetwork;
-                    }
-                }
-                return NetworkReachability.NotReachable;
-            }
+            get { return Player.Server == null ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
         public static void OpenURL(string url)

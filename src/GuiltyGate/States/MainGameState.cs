@@ -106,13 +106,17 @@ namespace GuiltyGate.States
         }
 
         /// <summary>
-        /// Builds the in-game tasks only once. If a BackgroundTask is already registered, the call
-        /// returns, so a second first-load (after a chapter back) does not add duplicate tasks.
+        /// Builds the in-game tasks only once. If a BackgroundTask is already registered, only the
+        /// saved chapter's puzzle tasks are set up, so a second first-load (after a chapter back)
+        /// does not add duplicate tasks.
         /// </summary>
         private void InitLevelTask()
         {
             if (TaskManager.GetTask<BackgroundTask>() != null)
+            {
+                InitPuzzleTask();
                 return;
+            }
 
             // BackgroundTask stays active across OS and code states, so the scene stays behind
             // those overlays. LevelTask also spans dialog, option and item.
@@ -462,9 +466,11 @@ namespace GuiltyGate.States
         
         private EventResult OnGameEnd(string eventName, object eventData)
         {
-            // Deletes the stored "ted" preference, then swaps the whole state for a new
-            // TitleState.
+            // Deletes the stored "ted" preference and the save held in memory, reloads the
+            // tables of the new game's chapter, then swaps the whole state for a new TitleState.
             PlayerPrefs.DeleteKey("ted");
+            Services.Get<ClientData>().Reset();
+            Services.Get<DataManager>().Load();
             StateManager.ChangeState(new TitleState(StateManager));
             return null;
         }

@@ -9,7 +9,7 @@ namespace GuiltyGate.States
 {
     /// <summary>
     /// Title screen state. It plays the title music, registers the update and title task states,
-    /// and shows the title first.
+    /// and enters the update check first, which leads on to the title.
     /// </summary>
     public class TitleState : State
     {
@@ -29,9 +29,7 @@ namespace GuiltyGate.States
             InitListener();
             InitTask();
 
-            // The update task is registered but not entered here. Only a state change to
-            // STATE_UPDATE brings it up.
-            TaskManager.ChangeState(STATE_TITLE);
+            TaskManager.ChangeState(STATE_UPDATE);
         }
 
         private void InitSfx()

@@ -29,8 +29,13 @@ namespace SybeVo.Audio
             m_sfxSource = root.AddComponent<AudioSource>();
         }
 
+        /// <summary>Plays the clip, looping, in place of another; the one already playing goes on.</summary>
         public void PlayBGM(string path, float volume)
         {
+            if (path == m_bgmPath && m_bgmSource.isPlaying)
+            {
+                return;
+            }
             AudioClip clip = Services.Get<ResourceManager>().CheckOut<AudioClip>(path, true);
             StopBGM();
             m_bgmPath = path;
