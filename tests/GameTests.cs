@@ -207,7 +207,7 @@ public class GameTests
         Assert.True(Play.Shows("Computer") && !Play.Shows("Slider"));
         Run("NextButton; wait 1; slide Slider 1; wait 2; NextButton; wait 1; slide Slider 1; wait 2; NextButton; wait 1; NextButton");
         Assert.Equal("Room 5 laptop: the gold card logs us in.", Text("Description"));
-        Run("NextButton; wait 1; NextButton*2; wait 1; NextButton; wait 1");
+        Run("NextButton; wait 1; NextButton*2; wait 1; NextButton; wait 0.1; TextButton; wait 1");
         Assert.True(Play.Shows("TextButton"));
         Run("TextButton; wait 2; NextButton");
         Assert.Equal("Room 5 email: one door leads on; the choice is ours.", Text("Description"));

@@ -120,9 +120,12 @@ public class RoomTests
         Play.Click("EmptyBox");
         Player.Wait(1);
         Play.Click("Book_0_On");
+        Player.Drag("Book_0_Cursor", "BookStorage_0", "Background");
+        Player.Wait(0.5f);
+        Assert.True(Play.Shows("Book_0_On") && !Play.Shows("BookNumber_0"));
         Player.Drag("Book_0_Cursor", "BookStorage_0");
         Player.Wait(0.5f);
-        Assert.True(Play.Shows("BookNumber_0") && !Play.Shows("Book_0_On"));
+        Assert.True(Play.Shows("BookNumber_0") && !Play.Shows("Book_0_On") && !Play.Shows("Book_1_On"));
     }
 
     [Fact]

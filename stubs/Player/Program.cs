@@ -1,6 +1,6 @@
 // Plays the Unity player's part: builds the scene that Unity would load for the game, runs its
 // frames and reads commands from standard input, one a line ('#' starts a comment):
-//   wait SECONDS | click NAME (or a shown text) | swipe left|right | drag FROM TO | slide NAME VALUE | show | quit
+//   wait SECONDS | click NAME (or a shown text) | swipe left|right | drag FROM TO [TO…] | slide NAME VALUE | show | quit
 // Names may hold spaces: drag splits on two or more spaces or a tab when the line has them, else
 // on the single space; slide takes its value from the last word.
 // Options: --prefs FILE (default player.prefs.json here), --resources DIR (default Resources
@@ -104,11 +104,11 @@ public static class Program
                 return true;
             case "drag":
                 string[] names = Regex.IsMatch(rest, @"\t| {2,}") ? Regex.Split(rest, @"\s{2,}|\t") : rest.Split(' ');
-                if (names.Length != 2)
+                if (names.Length < 2)
                 {
                     return false;
                 }
-                Player.Drag(names[0].Trim(), names[1].Trim());
+                Player.Drag(names[0].Trim(), Array.ConvertAll(names[1..], name => name.Trim()));
                 return true;
             case "slide":
                 int last = rest.LastIndexOf(' ');

@@ -247,27 +247,32 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Presses FROM, moves over TO (its enter handlers) and releases there.</summary>
-        public static bool Drag(string from, string to)
+        /// <summary>
+        /// Presses FROM, moves over each of OVER in turn (leaving the one before: its exit handlers,
+        /// then the next one's enter handlers) and releases over the last.
+        /// </summary>
+        public static bool Drag(string from, params string[] over)
         {
             GameObject source = FindShown(from);
-            GameObject target = FindShown(to);
-            if (source == null || target == null)
+            GameObject[] targets = Array.ConvertAll(over, FindShown);
+            if (source == null || over.Length == 0 || Array.IndexOf(targets, null) >= 0)
             {
                 return false;
             }
             Vector2 start = ScreenPosition(source);
-            Vector2 end = ScreenPosition(target);
             var data = new PointerEventData { position = start, pressPosition = start, pointerEnter = source, pointerPress = source };
             Press(start);
             Send<IPointerDownHandler>(source, h => h.OnPointerDown(data));
             Frame();
-            Input.mousePosition = end;
-            data.position = end;
-            data.pointerEnter = target;
-            Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
-            Frame();
-            Release(end);
+            foreach (GameObject target in targets)
+            {
+                Send<IPointerExitHandler>(data.pointerEnter, h => h.OnPointerExit(data));
+                Input.mousePosition = data.position = ScreenPosition(target);
+                data.pointerEnter = target;
+                Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
+                Frame();
+            }
+            Release(data.position);
             Send<IPointerUpHandler>(source, h => h.OnPointerUp(data));
             Frame();
             return true;

@@ -282,7 +282,7 @@ namespace UnityEngine
     /// machine itself: the request goes to Player.Server with the requested path and query, and
     /// only a loopback address is asked; any other fails, printed, with empty text.
     /// </summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         private string m_text = "";
@@ -309,5 +309,10 @@ namespace UnityEngine
         }
 
         public string text { get { return m_text; } }
+
+        /// <summary>The request is over when it is made; nothing is left to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -83,6 +83,11 @@ namespace UnityEngine.EventSystems
         void OnPointerEnter(PointerEventData eventData);
     }
 
+    public interface IPointerExitHandler : IEventSystemHandler
+    {
+        void OnPointerExit(PointerEventData eventData);
+    }
+
     public class BaseEventData
     {
     }

@@ -22,6 +22,7 @@ namespace GuiltyGate.Tasks
         public override void Destroy()
         {
             base.Destroy();
+            DestroyItem();
         }
     
         /// <summary>

@@ -66,6 +66,7 @@ namespace GuiltyGate.Tasks
         private void DestroyScreen()
         {
             Destroyable.Destroy(m_screen);
+            m_screen = null;
         }
         
         /// <summary>

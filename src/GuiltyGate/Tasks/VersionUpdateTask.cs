@@ -85,6 +85,8 @@ namespace GuiltyGate.Tasks
     
         private void CheckLatestUpdate()
         {
+            // Each check gets its own TIMEOUT.
+            m_timer = 0;
             // Offline: skips the request and goes straight to the title.
             if(Application.internetReachability == NetworkReachability.NotReachable)
             {
@@ -101,11 +103,13 @@ namespace GuiltyGate.Tasks
         /// </summary>
         private IEnumerator LoadVersionData(Action<string> callback)
         {
-            WWW www = new WWW(URL);
-            yield return www;
-            if (callback != null)
+            using (WWW www = new WWW(URL))
             {
-                callback(www.text);
+                yield return www;
+                if (callback != null)
+                {
+                    callback(www.text);
+                }
             }
         }
 

@@ -52,10 +52,10 @@ namespace GuiltyGate.UI
 
         private void OnItemFinished()
         {
-            // The item key is stored as a key item whenever KeyItem is not empty.
+            // A non-empty KeyItem names the key item that is stored.
             if (!string.IsNullOrEmpty(this.m_item.KeyItem))
             {
-                Services.Get<ClientData>().Game.AddKeyItem(this.m_item.Key);
+                Services.Get<ClientData>().Game.AddKeyItem(this.m_item.KeyItem);
             }
 
             // An item trigger takes precedence over a dialog trigger; with neither, nothing is

@@ -42,7 +42,7 @@ namespace GuiltyGate.UI
         private void OnDebugButtonClicked(GameObject button)
         {
             Debugger.Log("Load data = " + Services.Get<ResourceManager>().CheckOut<TextAsset>("DebugData/" + button.name).text);
-            // The asset is checked out twice but checked in once.
+            Services.Get<ResourceManager>().CheckIn("DebugData/" + button.name);
             PlayerPrefs.SetString("ted", Services.Get<ResourceManager>().CheckOut<TextAsset>("DebugData/" + button.name).text);
             Services.Get<ResourceManager>().CheckIn("DebugData/" + button.name);
 

@@ -16,6 +16,8 @@ namespace GuiltyGate.UI
     {
         private Image m_backgroundImage;
         private Image m_textImage;
+        private Tweener m_textTweener;
+        private bool m_clickable = false;
 
         private ItemData m_item;
 
@@ -36,12 +38,13 @@ namespace GuiltyGate.UI
 
         private void OnClicked(GameObject button)
         {
-            // The background reaches opaque white only once the start animation is done, so clicks
-            // during it are ignored.
-            if(m_backgroundImage.color != Color.white)
+            // Clicks count only once the start animation is done, and only the first one ends the
+            // item.
+            if(!m_clickable)
             {
                 return;
             }
+            m_clickable = false;
             OnAnimationEnd();
         }
         
@@ -50,23 +53,34 @@ namespace GuiltyGate.UI
             switch(m_item.StartAnimation)
             {
                 case "ScaleY":
-                    m_backgroundImage.transform.DOScaleY(1, 0.5f);
+                    m_backgroundImage.transform.DOScaleY(1, 0.5f).OnComplete(OnStartFinished);
                     break;
                 case "RotateY":
                     // The scale is reset here because the ScaleY branch tweens scale Y up to 1,
                     // which this branch never does.
                     m_backgroundImage.transform.localScale = Vector3.one;
                     m_backgroundImage.transform.localEulerAngles = new Vector3(0, 180, 0);
-                    m_backgroundImage.transform.DOLocalRotate(Vector3.zero, 0.5f);
+                    m_backgroundImage.transform.DOLocalRotate(Vector3.zero, 0.5f).OnComplete(OnStartFinished);
+                    break;
+                default:
+                    OnStartFinished();
                     break;
             }
             m_textImage.color = new Color(1, 1, 1, 0);
-            // Yoyo looping with -1 keeps the text pulsing until OnAnimationEnd fades it out.
-            m_textImage.DOFade(1, 0.5f).SetLoops(-1, LoopType.Yoyo);
+            // Yoyo looping with -1 keeps the text pulsing until OnAnimationEnd stops it and fades it
+            // out.
+            m_textTweener = m_textImage.DOFade(1, 0.5f).SetLoops(-1, LoopType.Yoyo);
+        }
+
+        private void OnStartFinished()
+        {
+            m_clickable = true;
         }
 
         private void OnAnimationEnd()
         {
+            // The pulse stops so that it does not fight the fade-out below.
+            m_textTweener.Pause();
             // With no end animation the item finishes at once, without fading.
             if(string.IsNullOrEmpty(m_item.EndAnimation))
             {

@@ -97,6 +97,7 @@ namespace GuiltyGate.UI
 				m_bookStorages[i].GetComponent<RawImage>().color = new Color(1, 1, 1, 0);
 				EventListener.Get(m_bookStorages[i]).onClick = OnBookStorageClick;
 				EventListener.Get(m_bookStorages[i]).onEnter = OnBookStorageEnter;
+				EventListener.Get(m_bookStorages[i]).onExit = OnBookStorageExit;
 
 				m_bookNumbers[i] = GameObjectUtils.FindChild(Root, "BookNumber_" + i);
 				m_bookNumbers[i].SetActive(false);
@@ -204,6 +205,15 @@ namespace GuiltyGate.UI
 			}
 		}
 
+		private void OnBookStorageExit(GameObject button)
+		{
+			// Leaving the slot under the drag clears the target, so a drop off every slot puts the
+			// book back.
+			if (m_curStorage != -1 && m_bookStorages[m_curStorage] == button) {
+				m_curStorage = -1;
+			}
+		}
+
 		private void ResetCursorPosition(GameObject curCursor)
 		{
 			if (curCursor.GetComponent<EventListener>() == null) {
@@ -253,9 +263,12 @@ namespace GuiltyGate.UI
 
 		private void UpdateBookState()
 		{
+			LevelData_03 level_03 = Services.Get<ClientData>().Level_03;
+
 			for (int i = 0; i < m_books.Length; i++) {
-				// All books are shown first, then every book that sits in a slot is hidden again.
-				m_books[i].SetActive(true);
+				// Every collected book is shown first, then every book that sits in a slot is hidden
+				// again.
+				m_books[i].SetActive(level_03.ContainBook(i));
 			}
 
 			for (int i = 0; i < m_bookStorageInt.Length; i++) {

@@ -4,9 +4,9 @@ using UnityEngine.EventSystems;
 namespace SybeVo.UI
 {
     /// <summary>
-    /// Hands the pointer's click, press and entry on its GameObject to the delegates set on it.
+    /// Hands the pointer's click, press, entry and exit on its GameObject to the delegates set on it.
     /// </summary>
-    public class EventListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerEnterHandler
+    public class EventListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler
     {
         public delegate void VoidDelegate(GameObject go);
         public delegate void VectorDelegate(GameObject go, Vector2 position);
@@ -14,6 +14,7 @@ namespace SybeVo.UI
         public VoidDelegate onClick;
         public VectorDelegate onDown;
         public VoidDelegate onEnter;
+        public VoidDelegate onExit;
 
         public static EventListener Get(GameObject go)
         {
@@ -46,6 +47,14 @@ namespace SybeVo.UI
             if (onEnter != null)
             {
                 onEnter(gameObject);
+            }
+        }
+
+        public void OnPointerExit(PointerEventData eventData)
+        {
+            if (onExit != null)
+            {
+                onExit(gameObject);
             }
         }
     }
