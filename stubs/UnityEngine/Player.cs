@@ -198,6 +198,17 @@ namespace UnityEngine
             Input.s_held = true;
         }
 
+        /// <summary>Presses on the target (its down handlers) and runs the frame.</summary>
+        private static PointerEventData PressOn(GameObject target)
+        {
+            Vector2 position = ScreenPosition(target);
+            var data = new PointerEventData { position = position, pressPosition = position, pointerEnter = target, pointerPress = target };
+            Press(position);
+            Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            Frame();
+            return data;
+        }
+
         private static void Release(Vector2 position)
         {
             Input.mousePosition = position;
@@ -213,12 +224,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector2 position = ScreenPosition(target);
-            var data = new PointerEventData { position = position, pressPosition = position, pointerEnter = target, pointerPress = target };
-            Press(position);
-            Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-            Frame();
-            Release(position);
+            PointerEventData data = PressOn(target);
+            Release(data.position);
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
             Frame();
@@ -255,15 +262,11 @@ namespace UnityEngine
         {
             GameObject source = FindShown(from);
             GameObject[] targets = Array.ConvertAll(over, FindShown);
-            if (source == null || over.Length == 0 || Array.IndexOf(targets, null) >= 0)
+            if (source == null || Array.IndexOf(targets, null) >= 0)
             {
                 return false;
             }
-            Vector2 start = ScreenPosition(source);
-            var data = new PointerEventData { position = start, pressPosition = start, pointerEnter = source, pointerPress = source };
-            Press(start);
-            Send<IPointerDownHandler>(source, h => h.OnPointerDown(data));
-            Frame();
+            PointerEventData data = PressOn(source);
             foreach (GameObject target in targets)
             {
                 Send<IPointerExitHandler>(data.pointerEnter, h => h.OnPointerExit(data));
