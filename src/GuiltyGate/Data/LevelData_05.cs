@@ -46,7 +46,7 @@ namespace GuiltyGate.Data
         /// <summary>
         /// The value is stored as given, with no range check, and saved straight away.
         /// </summary>
-        public void SetCurLock(int value)
+        public void SetCurUnlock(int value)
         {
             m_data.curUnlock = value;
             Services.Get<ClientData>().Save();

@@ -125,23 +125,23 @@ namespace GuiltyGate.Tasks
             Debugger.Log("Local version = " + localVersion);
 
             // Both texts must be JSON that maps onto SybeVo.Version.
-            var localeData = JsonConverter.Deserialize<SybeVo.Version>(localVersion);
+            var localData = JsonConverter.Deserialize<SybeVo.Version>(localVersion);
             var serverData = JsonConverter.Deserialize<SybeVo.Version>(serverVersion);
 
             // Compares in order: major, then minor, then revision. Local 1.2.5 against online
             // 1.3.0 updates. Local 2.0.0 against online 1.9.9 does not, because a larger local
             // major matches no branch.
-            if(localeData.major < serverData.major)
+            if(localData.major < serverData.major)
             {
                 CreateScreen();
                 return;
             }
-            else if(localeData.major == serverData.major && localeData.minor < serverData.minor)
+            else if(localData.major == serverData.major && localData.minor < serverData.minor)
             {
                 CreateScreen();
                 return;
             }
-            else if(localeData.major == serverData.major && localeData.minor == serverData.minor && localeData.revision < serverData.revision)
+            else if(localData.major == serverData.major && localData.minor == serverData.minor && localData.revision < serverData.revision)
             {
                 CreateScreen();
                 return;

@@ -32,7 +32,7 @@ namespace GuiltyGate.UI
         /// <summary>
         /// -1 means no entry is selected, so the picture is hidden and the description cleared.
         /// </summary>
-        private int m_currentItemCount = -1;
+        private int m_currentItemIndex = -1;
         private List<string> m_currentItemKeys;
         private List<GameObject> m_currentItems;
         private ItemUIDataType m_itemData;
@@ -58,7 +58,7 @@ namespace GuiltyGate.UI
             image.DOFade(0, 0.5f);
             // The selection is reset before the list is rebuilt so the old index never points into
             // a shorter list.
-            m_currentItemCount = -1;
+            m_currentItemIndex = -1;
             UpdateItems();
             PlayItemAnimation();
         }
@@ -130,7 +130,7 @@ namespace GuiltyGate.UI
 
         private void PlayItemAnimation()
         {
-            if(m_currentItemKeys.Count == 0 || m_currentItemCount == -1)
+            if(m_currentItemKeys.Count == 0 || m_currentItemIndex == -1)
             {
                 if(m_imageTweener != null)
                 {
@@ -141,7 +141,7 @@ namespace GuiltyGate.UI
                 return;
             }
 
-            ItemUIData data = m_itemData.GetData(m_currentItemKeys[m_currentItemCount]);
+            ItemUIData data = m_itemData.GetData(m_currentItemKeys[m_currentItemIndex]);
             m_itemImage.texture = Services.Get<ResourceManager>().CheckOut<Texture>(data.Image, true);
             // The texture is checked in straight after use, so its reference is released at once.
             Services.Get<ResourceManager>().CheckIn(data.Image);
@@ -187,7 +187,7 @@ namespace GuiltyGate.UI
             m_normalItemTransform.DOLocalMoveX(keyItemX, 0.5f);
             m_keyItemTransform.DOLocalMoveX(normalItemX, 0.5f);
             UpdateItems();
-            m_currentItemCount = -1;
+            m_currentItemIndex = -1;
             PlayItemAnimation();
         }
 
@@ -204,9 +204,9 @@ namespace GuiltyGate.UI
                 if(m_currentItems[i] == button)
                 {
                     // Clicking the row already selected does not restart its fade.
-                    if(m_currentItemCount != i)
+                    if(m_currentItemIndex != i)
                     {
-                        m_currentItemCount = i;
+                        m_currentItemIndex = i;
                         PlayItemAnimation();
                         break;
                     }

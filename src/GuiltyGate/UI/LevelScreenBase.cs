@@ -31,7 +31,7 @@ namespace GuiltyGate.UI
 
         private EmptyCallback m_codeClearCallback;
         private EmptyCallback m_characterCallback;
-        private EmptyCallback m_updataScreenCallback;
+        private EmptyCallback m_updateScreenCallback;
         private EmptyCallback m_codeBlockCallback;
         
 		/// <summary>
@@ -184,7 +184,7 @@ namespace GuiltyGate.UI
 
         public void SetUpdateScreenCallback(EmptyCallback callback)
         {
-            m_updataScreenCallback = callback;
+            m_updateScreenCallback = callback;
         }
 
         public void SetCodeBlockCallback(EmptyCallback callback)
@@ -223,9 +223,9 @@ namespace GuiltyGate.UI
 
         public void UpdateScreen()
         {
-            if(m_updataScreenCallback != null)
+            if(m_updateScreenCallback != null)
             {
-                m_updataScreenCallback();
+                m_updateScreenCallback();
             }
         }
 

@@ -24,7 +24,7 @@ namespace GuiltyGate.UI
         private const string DIALOG_GRAM_CHOOSE = "123";
         private const string DIALOG_ALREADY_CHOOSE = "214";
 		private const string DIALOG_TRIGGER_DRAMA = "215";
-        private const string DIALOG_CHOOSE_CHARATER = "269";
+        private const string DIALOG_CHOOSE_CHARACTER = "269";
 
         private GameObject m_door;
 
@@ -150,7 +150,7 @@ namespace GuiltyGate.UI
             GameData m_gameData = Services.Get<ClientData>().Game;
             if (!m_gameData.Data.CurrentLevelOption)
             {
-                Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_CHOOSE_CHARATER);
+                Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_CHOOSE_CHARACTER);
             }
             else
             {

@@ -13,7 +13,7 @@ namespace GuiltyGate.UI
     /// </summary>
     public class LoadingScreen : ScreenBase, IUpdatable
     {
-        private const float UPDATE_INVERVAL = 0.1f;
+        private const float UPDATE_INTERVAL = 0.1f;
         private const string PATH = "Loading/Loading_";
         private const int FRAME_NUMBER = 6;
 
@@ -30,7 +30,7 @@ namespace GuiltyGate.UI
         public void Update(float deltaTime)
         {
             m_timer += deltaTime;
-            if (m_timer >= UPDATE_INVERVAL)
+            if (m_timer >= UPDATE_INTERVAL)
             {
                 // The timer resets to 0 rather than subtracting the interval, so a long frame
                 // still moves on by only one image.

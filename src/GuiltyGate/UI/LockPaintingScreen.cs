@@ -265,7 +265,7 @@ namespace GuiltyGate.UI
 		void PlayUnlockAnimation(int value)
 		{
 			// Progress is saved before the animation starts.
-			m_levelData.SetCurLock(value);
+			m_levelData.SetCurUnlock(value);
 
 			// Blocks all input until the key fade completes 1.5 s later.
 			m_isPlayingUnlockAnimation = true;
