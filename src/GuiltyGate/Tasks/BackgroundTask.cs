@@ -1,3 +1,4 @@
+using GuiltyGate.Data;
 using GuiltyGate.UI;
 using SybeVo;
 using SybeVo.Event;
@@ -39,7 +40,7 @@ namespace GuiltyGate.Tasks
         public override void Destroy()
         {
             base.Destroy();
-            m_screen.DestroyMinmap();
+            m_screen.DestroyMinimap();
             m_screen.DestroySwapAnimation();
             Destroyable.Destroy(m_screen);
             DestroyArrowScreen();
@@ -66,12 +67,12 @@ namespace GuiltyGate.Tasks
             if (m_state == TaskManager.CurrentState)
             {
                 SetArrowVisible(show);
-                m_screen.SetMinmap(show);
+                m_screen.SetMinimap(show);
             }
             else
             {
                 SetArrowVisible(false);
-                m_screen.SetMinmap(false);
+                m_screen.SetMinimap(false);
             }
         }
 
@@ -82,7 +83,7 @@ namespace GuiltyGate.Tasks
 
         public void SetNewChapter(string chapter)
         {
-            GuiltyGate.Data.MapData mapData = Services.Get<GuiltyGate.Data.DataManager>().GetDataType<GuiltyGate.Data.MapDataType>().GetData(chapter);
+            MapData mapData = Services.Get<DataManager>().GetDataType<MapDataType>().GetData(chapter);
             // A chapter with no map data is ignored: no chapter or direction is set.
             if (mapData == null)
                 return;
@@ -90,8 +91,6 @@ namespace GuiltyGate.Tasks
             // InitialDirection must match a Direction name exactly, or Enum.Parse throws.
             Direction direction = (Direction)System.Enum.Parse(typeof(Direction), mapData.InitialDirection);
             SetChapter(chapter);
-            // The boxed Direction is unboxed through (int) in OnSetDirection. That only works if
-            // Direction is backed by int.
             OnSetDirection(null, direction);
         }
 
@@ -162,7 +161,7 @@ namespace GuiltyGate.Tasks
 
         private EventResult OnSetDirection(string eventName, object eventData)
         {
-            m_screen.SetDirection((Direction)(int)eventData);
+            m_screen.SetDirection((Direction)eventData);
             return null;
         }
 

@@ -131,8 +131,7 @@ namespace GuiltyGate.Tasks
     
         private EventResult OnSetDirection(string eventName, object eventData)
         {
-            // The payload must be a boxed int. Any other type throws InvalidCastException.
-            m_direction = (Direction)(int)eventData;
+            m_direction = (Direction)eventData;
             UpdateDirection();
             return null;
         }

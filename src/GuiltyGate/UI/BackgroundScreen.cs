@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -21,7 +20,7 @@ namespace GuiltyGate.UI
         private RawImage m_swapAnimation;
         private Tweener m_tweener;
 
-        private GameObject m_minmap;
+        private GameObject m_minimap;
         private GameObject m_clockwise;
         private GameObject m_anticlockwise;
 
@@ -55,12 +54,12 @@ namespace GuiltyGate.UI
             // Get swap animation component.
             m_swapAnimation = Root.GetChildComponent<RawImage>("SwapAnimation");
 
-            // Get minmap component.
-            m_minmap = Root.FindChild("Minmap");
+            // Get minimap component.
+            m_minimap = Root.FindChild("Minmap");
             // Clockwise and Anticlockwise are children of the minimap and move with it when it is
             // reparented below.
-            m_clockwise = m_minmap.FindChild("Clockwise");
-            m_anticlockwise = m_minmap.FindChild("Anticlockwise");
+            m_clockwise = m_minimap.FindChild("Clockwise");
+            m_anticlockwise = m_minimap.FindChild("Anticlockwise");
 
             // Get room component.
             m_roomImage = Root.GetChildComponent<RawImage>("Room");
@@ -74,25 +73,25 @@ namespace GuiltyGate.UI
             m_swapAnimation.transform.SetParent(Root.transform.parent);
 
             // Set miniMap to root parent.
-            m_minmap.transform.SetParent(Root.transform.parent);
+            m_minimap.transform.SetParent(Root.transform.parent);
 
             // Set switch ability.
             SetSwitch(true);
         }
 
         /// <summary>
-        /// Enable or disable the min map.
+        /// Enable or disable the minimap.
         /// </summary>
         /// <param name="value">If set to <c>true</c> value.</param>
-        public void SetMinmap(bool value)
+        public void SetMinimap(bool value)
         {
-            m_minmap.SetActive(value);
+            m_minimap.SetActive(value);
             if(value)
             {
                 // The minimap starts turned 90 degrees on Y and rotates back to flat, so it
                 // appears to swing in.
-                m_minmap.transform.localEulerAngles = new Vector3(0, 90, 0);
-                m_minmap.transform.DOLocalRotate(new Vector3(0, 0, 0), 0.5f);
+                m_minimap.transform.localEulerAngles = new Vector3(0, 90, 0);
+                m_minimap.transform.DOLocalRotate(new Vector3(0, 0, 0), 0.5f);
             }
         }
 
@@ -102,7 +101,7 @@ namespace GuiltyGate.UI
         /// <param name="dialogKey">Dialog key.</param>
         public void TriggerFlash(string dialogKey)
         {
-            SetMinmap(false);
+            SetMinimap(false);
 
             m_flashImage.gameObject.SetActive(true);
             m_flashImage.color = new Color(0, 0, 0, 0);
@@ -167,7 +166,7 @@ namespace GuiltyGate.UI
             m_flashImage.gameObject.SetActive(false);
             m_chapter = chapter;
 
-            SetMinmap();
+            SetMinimap();
             SetBGM();
         }
 
@@ -251,9 +250,9 @@ namespace GuiltyGate.UI
         }
 
         /// <summary>
-        /// Gets the backgorund left direction.
+        /// Gets the background left direction.
         /// </summary>
-        /// <returns>The backgorund left direction.</returns>
+        /// <returns>The background left direction.</returns>
         public Direction GetBackgroundLeftDirection()
         {
             // Assumes Direction values are 0 to 3. Turning left from 0 wraps to 3.
@@ -265,14 +264,13 @@ namespace GuiltyGate.UI
                 number = 3;
             }
 
-            // Parsing the number string gives the enum member with that value.
-            return (Direction)Enum.Parse(typeof(Direction), number.ToString());
+            return (Direction)number;
         }
 
         /// <summary>
-        /// Gets the backgorund right direction.
+        /// Gets the background right direction.
         /// </summary>
-        /// <returns>The backgorund right direction.</returns>
+        /// <returns>The background right direction.</returns>
         public Direction GetBackgroundRightDirection()
         {
             int number = (int)m_direction;
@@ -284,7 +282,7 @@ namespace GuiltyGate.UI
                 number = 0;
             }
 
-            return (Direction)Enum.Parse(typeof(Direction), number.ToString());
+            return (Direction)number;
         }
 
         /// <summary>
@@ -303,9 +301,9 @@ namespace GuiltyGate.UI
         }
 
         /// <summary>
-        /// Set mini map.
+        /// Set minimap.
         /// </summary>
-        public void SetMinmap()
+        public void SetMinimap()
         {
             MapData mapData = Services.Get<DataManager>().GetDataType<MapDataType>().GetData(m_chapter);
 
@@ -354,11 +352,11 @@ namespace GuiltyGate.UI
                 });
             }
 
-            UpdateMipmap();
+            UpdateMinimap();
         }
 
         /// <summary>
-        /// Sets the swich.
+        /// Sets the switch.
         /// </summary>
         /// <param name="value">If set to <c>true</c> value.</param>
         public void SetSwitch(bool value)
@@ -369,9 +367,9 @@ namespace GuiltyGate.UI
         }
 
         /// <summary>
-        /// Updates the mipmap.
+        /// Updates the minimap.
         /// </summary>
-        private void UpdateMipmap()
+        private void UpdateMinimap()
         {
             m_clockwise.transform.DOLocalRotate(GetClockwiseAngle(), 1);
             m_anticlockwise.transform.DOLocalRotate(GetAntiClockwiseAngle(), 1);
@@ -519,7 +517,7 @@ namespace GuiltyGate.UI
         {
             m_visible = visible;
 
-            m_minmap.SetActive(visible);
+            m_minimap.SetActive(visible);
         }
 
         /// <summary>
@@ -561,9 +559,9 @@ namespace GuiltyGate.UI
         /// <summary>
         /// Destroy minimap.
         /// </summary>
-        public void DestroyMinmap()
+        public void DestroyMinimap()
         {
-            Services.Get<ResourceManager>().CheckInAndDestroy(m_minmap);
+            Services.Get<ResourceManager>().CheckInAndDestroy(m_minimap);
         }
 
         /// <summary>
