@@ -17,7 +17,7 @@ public class Engine : MonoBehaviour
 
     private void Awake()
     {
-        SybeVo.Utils.Debugger.EnableLog = false;
+        Debugger.EnableLog = false;
         m_instance = this;
         // Time.deltaTime is scaled by timeScale, so a leftover zero would freeze level timing and
         // state updates.

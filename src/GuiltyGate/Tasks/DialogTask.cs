@@ -74,7 +74,7 @@ namespace GuiltyGate.Tasks
         public void SetDialog(DialogData dialog)
         {
             GameData game = Services.Get<ClientData>().Game;
-            Services.Get<GuiltyGateAnalytics>().SendDialogTriggerEvent(game.Data.LastChapter.ToString(), dialog.Key);
+            Services.Get<GuiltyGateAnalytics>().SendDialogTriggerEvent(game.Data.LastChapter, dialog.Key);
             m_screen.SetDialog(dialog);
         }
     }

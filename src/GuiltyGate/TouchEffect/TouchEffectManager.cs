@@ -31,12 +31,11 @@ namespace GuiltyGate.TouchEffect
 			m_canvas = GameObject.Find("Canvas");
 			m_root = new GameObject(string.Format("[Pool] {0}", PATH));
 			m_pool = new Queue<GameObject>();
-			// Init
 			for(int i = 0; i < SIZE; i++)
 			{
-				var temp = Services.Get<ResourceManager>().CheckOutAndInstantiate(PATH, true);
-				ResetObject(temp);
-				m_pool.Enqueue(temp);
+				var effect = Services.Get<ResourceManager>().CheckOutAndInstantiate(PATH, true);
+				ResetObject(effect);
+				m_pool.Enqueue(effect);
 			}
 			Services.Get<ResourceManager>().CheckIn(PATH);
 			
@@ -46,43 +45,43 @@ namespace GuiltyGate.TouchEffect
 		
 		public GameObject PlayTouchEffect(Vector2 inputPosition)
 		{
-			GameObject temp;
+			GameObject effect;
 			if(m_pool.Count > 0)
 			{
-				temp = m_pool.Dequeue();
-				temp.SetActive(true);
+				effect = m_pool.Dequeue();
+				effect.SetActive(true);
 			}
 			else
 			{
-				temp = Services.Get<ResourceManager>().CheckOutAndInstantiate(PATH, true);
+				effect = Services.Get<ResourceManager>().CheckOutAndInstantiate(PATH, true);
 				Services.Get<ResourceManager>().CheckIn(PATH);
 			}
 			
 			// While playing, the effect sits under Canvas. The InputToWorldPosition result is used
 			// as its local position.
-			temp.transform.SetParent(m_canvas.transform);
-			temp.transform.localPosition = GameObjectUtils.InputToWorldPosition(inputPosition);
+			effect.transform.SetParent(m_canvas.transform);
+			effect.transform.localPosition = GameObjectUtils.InputToWorldPosition(inputPosition);
 			// Scale grows from 0 to 1.5 over 0.5s. The image fades to alpha 0 from 0.25s to 0.5s,
 			// so the fade ends just as the object returns to the pool.
-			temp.transform.localScale = Vector3.zero;
+			effect.transform.localScale = Vector3.zero;
 
-			var image = temp.GetChildComponent<Image>("Square");
+			var image = effect.GetChildComponent<Image>("Square");
 			// A reused object keeps alpha 0 from its last fade, so the color goes back to opaque
 			// white.
 			image.color = Color.white;
             image.DOFade(0, 0.25f).SetDelay(0.25f);
-            temp.transform.DOScale(1.5f, 0.5f).OnComplete(() =>
+            effect.transform.DOScale(1.5f, 0.5f).OnComplete(() =>
             {
-				PutObject(temp);
+				PutObject(effect);
             });
 
-			return temp;
+			return effect;
 		}
 
-		public void PutObject(GameObject recovery)
+		public void PutObject(GameObject effect)
 		{
-			ResetObject(recovery);
-			m_pool.Enqueue(recovery);
+			ResetObject(effect);
+			m_pool.Enqueue(effect);
 		}
 
 		/// <summary>

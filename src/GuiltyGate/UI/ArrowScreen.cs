@@ -35,13 +35,13 @@ namespace GuiltyGate.UI
         private void SetArrow(int size)
         {
             m_arrows = new RawImage[size];
-            GameObject tempArrow = Root.FindChild("ArrowNormal");
+            GameObject templateArrow = Root.FindChild("ArrowNormal");
             GameObject arrow = null;
 
             for(int i = 0; i < m_arrows.Length; i++)
             {
                 // Copies the template arrow, then hides it, so only the copies show.
-                arrow = UnityEngine.Object.Instantiate(tempArrow);
+                arrow = UnityEngine.Object.Instantiate(templateArrow);
                 arrow.transform.SetParent(Root.transform);
                 arrow.transform.localScale = Vector3.one;
                 // Arrows are spaced 20 units apart, so arrow 3 sits at x = 60. SetAngle rotates
@@ -50,7 +50,7 @@ namespace GuiltyGate.UI
                 m_arrows[i] = arrow.GetComponent<RawImage>();
             }
 
-            tempArrow.SetActive(false);
+            templateArrow.SetActive(false);
             SetHighLightArrow();
         }
 

@@ -23,7 +23,7 @@ namespace GuiltyGate.UI
         /// </summary>
         private const float TEXT_SPEED = 0.1f;
 
-        private UnityEngine.GameObject m_dialogRoot = null;
+        private GameObject m_dialogRoot = null;
 
         private RawImage m_backgroundImage = null;
         private RawImage m_characterImage = null;
@@ -330,14 +330,14 @@ namespace GuiltyGate.UI
             this.m_dialogQueue = new Queue<string>();
 
 
-            string[] spliter = new string[] { "<color=#ff0000ff>", "</color>" };
+            string[] splitter = new string[] { "<color=#ff0000ff>", "</color>" };
             // Empty pieces are dropped, so pieces alternate normal and red; the first character
             // decides which parity is normal. For "a<color=#ff0000ff>b</color>c" the pieces are a,
             // b, c with b red.
-            string[] splitResult = this.m_finalDescription.Split(spliter, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] splitResult = this.m_finalDescription.Split(splitter, System.StringSplitOptions.RemoveEmptyEntries);
 
             // The text must not be empty, or indexing the first character throws.
-            int normalIndex = (this.m_finalDescription.ToCharArray()[0] != '<') ? 0 : 1;
+            int normalIndex = (this.m_finalDescription[0] != '<') ? 0 : 1;
 
             for (int i = 0; i < splitResult.Length; ++i)
             {

@@ -111,17 +111,17 @@ namespace GuiltyGate.UI
             m_baseItem.SetActive(true);
             for(int i = 0; i < m_currentItemKeys.Count; i++)
             {
-                GameObject tmp = Object.Instantiate(m_baseItem);
-                tmp.SetActive(true);
-                tmp.transform.SetParent(m_baseItem.transform.parent);
-                tmp.transform.localScale = Vector3.one;
+                GameObject row = Object.Instantiate(m_baseItem);
+                row.SetActive(true);
+                row.transform.SetParent(m_baseItem.transform.parent);
+                row.transform.localScale = Vector3.one;
                 // Rows sit 100 units apart downward, e.g. the third row is 200 below the template.
-                tmp.transform.localPosition = m_baseItem.transform.localPosition + new Vector3(0, -100 * i, 0);
-                GameObjectUtils.GetChildComponent<Text>(tmp, "Title").text = m_itemData.GetData(m_currentItemKeys[i]).Title;
-                // The closure captures this row's own tmp, so each listener passes back the row
-                // that was clicked.
-                tmp.GetComponent<Button>().onClick.AddListener(delegate() { OnItemClicked(tmp); });
-                m_currentItems.Add(tmp);
+                row.transform.localPosition = m_baseItem.transform.localPosition + new Vector3(0, -100 * i, 0);
+                GameObjectUtils.GetChildComponent<Text>(row, "Title").text = m_itemData.GetData(m_currentItemKeys[i]).Title;
+                // Each closure captures its own row, so each listener passes back the row that was
+                // clicked.
+                row.GetComponent<Button>().onClick.AddListener(delegate() { OnItemClicked(row); });
+                m_currentItems.Add(row);
             }
             m_baseItem.SetActive(false);
             // The panel height matches the rows, e.g. 5 items give a height of 500 for scrolling.

@@ -46,16 +46,16 @@ namespace GuiltyGate.UI
             EventListener.Get(m_door).onClick = OnDoorClicked;
 
             m_buttons = new List<LevelData_02>();
-            LevelData_02 temp = null;
+            LevelData_02 group = null;
 
             for (int x = 0; x < 5; x++)
             {
-                temp = new LevelData_02(Root, x);
-                m_buttons.Add(temp);
-                EventListener.Get(temp.waterButtonOn).onClick = OnWaterButtonOnClicked;
-                EventListener.Get(temp.waterButtonOff).onClick = OnWaterButtonOffClicked;
-                EventListener.Get(temp.waterStorageOn).onClick = OnWaterStorageOnClicked;
-                EventListener.Get(temp.waterStorageOff).onClick = OnWaterStorageOffClicked;
+                group = new LevelData_02(Root, x);
+                m_buttons.Add(group);
+                EventListener.Get(group.waterButtonOn).onClick = OnWaterButtonOnClicked;
+                EventListener.Get(group.waterButtonOff).onClick = OnWaterButtonOffClicked;
+                EventListener.Get(group.waterStorageOn).onClick = OnWaterStorageOnClicked;
+                EventListener.Get(group.waterStorageOff).onClick = OnWaterStorageOffClicked;
             }
         }
 
@@ -150,13 +150,13 @@ namespace GuiltyGate.UI
             }
             else
             {
-                GameData m_gameData = Services.Get<ClientData>().Game;
+                GameData gameData = Services.Get<ClientData>().Game;
                 // CurrentLevelOption is shared by every companion. The first companion clicked
                 // after clearing takes the choice, and every later click on any companion gets the
                 // already-chosen dialog.
-                if (!m_gameData.Data.CurrentLevelOption)
+                if (!gameData.Data.CurrentLevelOption)
                 {
-                    m_gameData.SetCurrentLevelOption(true);
+                    gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_JIN_CHOOSE);
                 }
                 else
@@ -173,10 +173,10 @@ namespace GuiltyGate.UI
             }
             else
             {
-                GameData m_gameData = Services.Get<ClientData>().Game;
-                if (!m_gameData.Data.CurrentLevelOption)
+                GameData gameData = Services.Get<ClientData>().Game;
+                if (!gameData.Data.CurrentLevelOption)
                 {
-                    m_gameData.SetCurrentLevelOption(true);
+                    gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_PHRODITE_CHOOSE);
                 }
                 else
@@ -189,10 +189,10 @@ namespace GuiltyGate.UI
         // 按下門
         private void OnDoorClicked(GameObject button)
         {
-            GameData m_gameData = Services.Get<ClientData>().Game;
+            GameData gameData = Services.Get<ClientData>().Game;
             // The door stays hidden until CodeClear. Once visible, it only starts the next scene
             // after a companion has been chosen; before that, it asks for a choice.
-            if (!m_gameData.Data.CurrentLevelOption)
+            if (!gameData.Data.CurrentLevelOption)
             {
                 Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_CHOOSE_CHARACTER);
             }
@@ -214,16 +214,16 @@ namespace GuiltyGate.UI
             public GameObject waterStorageOn;
             public GameObject waterStorageOff;
 
-            public LevelData_02(GameObject root, int cnt)
+            public LevelData_02(GameObject root, int index)
             {
                 switchOn = false;
                 // The child names end in the group index 0 to 4, matching the loop in
                 // FindLevelItem. A missing name leaves that field as whatever FindChild returns
                 // for no match.
-                waterButtonOn = GameObjectUtils.FindChild(root, "WaterButtonOn_" + cnt);
-                waterButtonOff = GameObjectUtils.FindChild(root, "WaterButtonOff_" + cnt);
-                waterStorageOn = GameObjectUtils.FindChild(root, "WaterStorageOn_" + cnt);
-                waterStorageOff = GameObjectUtils.FindChild(root, "WaterStorageOff_" + cnt);
+                waterButtonOn = GameObjectUtils.FindChild(root, "WaterButtonOn_" + index);
+                waterButtonOff = GameObjectUtils.FindChild(root, "WaterButtonOff_" + index);
+                waterStorageOn = GameObjectUtils.FindChild(root, "WaterStorageOn_" + index);
+                waterStorageOff = GameObjectUtils.FindChild(root, "WaterStorageOff_" + index);
             }
         }
     }

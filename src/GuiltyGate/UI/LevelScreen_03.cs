@@ -66,7 +66,7 @@ namespace GuiltyGate.UI
         // 設定硬幣事件
         private void SetupCoins()
         {
-            LevelData_03 _levelData = Services.Get<ClientData>().Level_03;
+            LevelData_03 levelData = Services.Get<ClientData>().Level_03;
 
             List<GameObject> coin = new List<GameObject>();
             string coinName = string.Empty;
@@ -75,7 +75,7 @@ namespace GuiltyGate.UI
                 coinName = "Coin_" + x;
                 // Coins already saved as collected are removed along with their parent, so they do
                 // not reappear after a reload. Only the remaining coins get click listeners.
-                if (_levelData.Data.coins.Contains(coinName))
+                if (levelData.Data.coins.Contains(coinName))
                 {
                     Object.Destroy(GameObjectUtils.FindChild(Root, coinName).transform.parent.gameObject);
                 }
@@ -133,22 +133,22 @@ namespace GuiltyGate.UI
         // 這個是為了顯示角色的書有被交換之後"就要消失"的部分
         public void UpdateBookState()
         {
-            LevelData_03 _levelData = Services.Get<ClientData>().Level_03;
+            LevelData_03 levelData = Services.Get<ClientData>().Level_03;
             for (int x = 0; x < m_books.Length; x++)
             {
                 // ContainBook receives the zero-based index, while the object names are numbered
                 // from 1. Book_1 matches index 0.
-                m_books[x].SetActive(!_levelData.ContainBook(x));
+                m_books[x].SetActive(!levelData.ContainBook(x));
             }
-            m_alreadyBuyBook = _levelData.Data.books.Count > 0;
+            m_alreadyBuyBook = levelData.Data.books.Count > 0;
         }
         // <-以上為角色的書
 
 
         private void OnDoorClicked(GameObject button)
         {
-            GameData m_gameData = Services.Get<ClientData>().Game;
-            if (!m_gameData.Data.CurrentLevelOption)
+            GameData gameData = Services.Get<ClientData>().Game;
+            if (!gameData.Data.CurrentLevelOption)
             {
                 Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_CHOOSE_CHARACTER);
             }
@@ -162,11 +162,11 @@ namespace GuiltyGate.UI
         // 按下硬幣
         private void OnCoinClicked(GameObject button)
         {
-            LevelData_03 _levelData = Services.Get<ClientData>().Level_03;
+            LevelData_03 levelData = Services.Get<ClientData>().Level_03;
             // The introduction appears only when no coin has been saved yet and this screen
             // instance has not shown it. After a reload with saved coins, the first click collects
             // straight away.
-            if (_levelData.Data.coins.Count == 0 && m_firstCoin)
+            if (levelData.Data.coins.Count == 0 && m_firstCoin)
             {
                 m_firstCoin = false;
                 Services.Get<EventManager>().SendEvent("EVENT_SET_OS", "FirstCoin");
@@ -175,7 +175,7 @@ namespace GuiltyGate.UI
 
             // The coin is saved before its parent object is destroyed. After that, the coin can
             // only appear in the saved list.
-            _levelData.AddCoin(button.name);
+            levelData.AddCoin(button.name);
             Object.Destroy(button.transform.parent.gameObject);
         }
 
@@ -223,10 +223,10 @@ namespace GuiltyGate.UI
             }
             else
             {
-                GameData m_gameData = Services.Get<ClientData>().Game;
-                if (!m_gameData.Data.CurrentLevelOption)
+                GameData gameData = Services.Get<ClientData>().Game;
+                if (!gameData.Data.CurrentLevelOption)
                 {
-                    m_gameData.SetCurrentLevelOption(true);
+                    gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_JIN_CHOOSE);
                 }
                 else
@@ -250,10 +250,10 @@ namespace GuiltyGate.UI
             }
             else
             {
-                GameData m_gameData = Services.Get<ClientData>().Game;
-                if (!m_gameData.Data.CurrentLevelOption)
+                GameData gameData = Services.Get<ClientData>().Game;
+                if (!gameData.Data.CurrentLevelOption)
                 {
-                    m_gameData.SetCurrentLevelOption(true);
+                    gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_PHRODITE_CHOOSE);
                 }
                 else
@@ -270,10 +270,10 @@ namespace GuiltyGate.UI
             }
             else
             {
-                GameData m_gameData = Services.Get<ClientData>().Game;
-                if (!m_gameData.Data.CurrentLevelOption)
+                GameData gameData = Services.Get<ClientData>().Game;
+                if (!gameData.Data.CurrentLevelOption)
                 {
-                    m_gameData.SetCurrentLevelOption(true);
+                    gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_IT_CHOOSE);
                 }
                 else
@@ -290,10 +290,10 @@ namespace GuiltyGate.UI
             }
             else
             {
-                GameData m_gameData = Services.Get<ClientData>().Game;
-                if (!m_gameData.Data.CurrentLevelOption)
+                GameData gameData = Services.Get<ClientData>().Game;
+                if (!gameData.Data.CurrentLevelOption)
                 {
-                    m_gameData.SetCurrentLevelOption(true);
+                    gameData.SetCurrentLevelOption(true);
                     Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_GRAM_CHOOSE);
                 }
                 else

@@ -218,20 +218,19 @@ namespace GuiltyGate.UI
             }
             else
             {
-                LevelData_04 m_levelData = Services.Get<ClientData>().Level_04;
-                int cnt = m_levelData.Data.gramCount;
+                LevelData_04 levelData = Services.Get<ClientData>().Level_04;
 
                 // Gram's count is saved and increases only on its first two visits. From the third
                 // click onward, Gram repeats the last hint.
-                switch(cnt)
+                switch(levelData.Data.gramCount)
                 {
                     case 0:
-                        m_levelData.AddGramCount();
+                        levelData.AddGramCount();
                         Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_GRAM_HINT2);
                         break;
 
                     case 1:
-                        m_levelData.AddGramCount();
+                        levelData.AddGramCount();
                         Services.Get<EventManager>().SendEvent("EVENT_TRIGGER_DIALOG", DIALOG_GRAM_HINT3);
                         break;
 

@@ -119,7 +119,7 @@ namespace GuiltyGate.UI
 					var gameData = Services.Get<ClientData>().Game;
 					Services.Get<GuiltyGateAnalytics>()
 						.SendOptionTriggerEvent(
-							gameData.Data.LastChapter.ToString(),
+							gameData.Data.LastChapter,
 							m_optionButtons[i].Data.Key
 						);
 

@@ -43,14 +43,14 @@ namespace GuiltyGate.UI
 			m_blackDots = new GameObject[m_maxPage];
 
 			for (int i = 0; i < m_maxPage; i++) {
-				m_images[i] = UnityEngine.GameObject.Instantiate(m_baseImage);
+				m_images[i] = GameObject.Instantiate(m_baseImage);
 				m_images[i].transform.SetParent(m_baseImage.transform.parent);
 				// Page i starts at x = 1280*i, so with two pages page 1 sits at 1280, just off to
 				// the right.
 				m_images[i].transform.localPosition = new Vector3(1280 * i, 0, 0);
 				m_images[i].transform.localScale = Vector3.one;
 
-				m_blackDots[i] = UnityEngine.GameObject.Instantiate(m_baseBlackDot);
+				m_blackDots[i] = GameObject.Instantiate(m_baseBlackDot);
 				m_blackDots[i].transform.SetParent(m_baseBlackDot.transform.parent);
 				m_blackDots[i].transform.localScale = Vector3.one;
 			}
