@@ -109,7 +109,7 @@ public class RoomTests
         Assert.Contains("Book 1", Play.Game.Data.NormalItem);
         Play.Click("ExitButton");
         Player.Wait(1);
-        // The mend: a bought book brings Phrodite's second hint.
+        // A bought book brings Phrodite's second hint.
         Play.Click("Phrodite");
         Assert.Contains("[analytics] Dialog:3:117", Player.Output);
         Play.EndDialog();

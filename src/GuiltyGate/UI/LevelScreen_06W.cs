@@ -3,7 +3,6 @@ using SybeVo;
 using SybeVo.Utils;
 using SybeVo.Event;
 using SybeVo.UI;
-using GuiltyGate.UI;
 using GuiltyGate.Data;
 namespace GuiltyGate.UI
 {

@@ -4,7 +4,6 @@ using SybeVo.UI;
 using SybeVo.Utils;
 using SybeVo.Resource;
 using SybeVo;
-using GuiltyGate.UI;
 using GuiltyGate.Data;
 namespace GuiltyGate.UI
 {

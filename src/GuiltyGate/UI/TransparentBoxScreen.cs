@@ -79,7 +79,7 @@ namespace GuiltyGate.UI
 			m_bookStorageInt = new int[4];
 			m_bookNumbers = new GameObject[4];
 			
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < m_books.Length; i++) {
 				m_books[i] = GameObjectUtils.FindChild(Root, "Book_" + i + "_On");
 
 				m_bookCursors[i] = GameObjectUtils.FindChild(Root, "Book_" + i + "_Cursor");
@@ -88,7 +88,7 @@ namespace GuiltyGate.UI
 				EventListener.Get(m_bookCursors[i]).onDown = OnBookCursorDown;
 			}
 
-			for (int i = 0; i < 4; i++) {
+			for (int i = 0; i < m_bookStorages.Length; i++) {
 				// Every slot starts empty.
 				m_bookStorageInt[i] = -1;
 
@@ -108,7 +108,7 @@ namespace GuiltyGate.UI
 		{
 			LevelData_03 level_03 = Services.Get<ClientData>().Level_03;
 
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < m_books.Length; i++) {
 				m_books[i].SetActive(level_03.ContainBook(i));
 			}
 		}

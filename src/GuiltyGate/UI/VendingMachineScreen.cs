@@ -47,7 +47,7 @@ namespace GuiltyGate.UI
 		{
 			m_books = new GameObject[6];
 			m_soldBooks = new GameObject[6];
-			for (int i = 1; i <= 6; i++) {
+			for (int i = 1; i <= m_books.Length; i++) {
 				m_books[i - 1] = GameObjectUtils.FindChild(Root, "Book_" + i);
 
 				// The local position is saved and set again after reparenting, so each book keeps
@@ -68,7 +68,7 @@ namespace GuiltyGate.UI
 		{
 			LevelData_03 level_03 = Services.Get<ClientData>().Level_03;
 
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < m_soldBooks.Length; i++) {
 				// A book already owned shows its "Sold" overlay.
 				m_soldBooks[i].SetActive(level_03.ContainBook(i));
 			}
@@ -105,7 +105,7 @@ namespace GuiltyGate.UI
 		{ 
 			// The sound plays after every purchase attempt; this code does not check whether
 			// BuyBook succeeded.
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < m_books.Length; i++) {
 				if (button == m_books[i]) {
 					LevelData_03 level_03 = Services.Get<ClientData>().Level_03;
 					level_03.BuyBook(i);
